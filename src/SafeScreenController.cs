@@ -1,0 +1,217 @@
+using UnityEngine;
+using System.Collections;
+
+public class SafeScreenController : SceneController 
+{
+    public GameController gameController;
+    public SpriteRenderer backRenderer;
+    public Transform content;
+    public TextMesh moneyText;
+    public TextMesh incomeText;
+
+    public SafeBar safeBar;
+
+    public SpriteRenderer safeSprite;
+
+    private float updateTime;
+    private double incomePerSecond;
+
+    public bool Appear()
+    {
+        if (GameController.instance.generalMenu.isMoving)
+        {
+            return false;
+        }
+
+        gameObject.SetActive(true);
+
+        StartCoroutine(AppearingCoroutine());
+
+        return true;
+    }
+
+    public bool Disappear()
+    {
+        if (GameController.instance.generalMenu.isMoving)
+        {
+            return false;
+        }
+
+        StartCoroutine(DisappearingCoroutine());
+
+        GameController.instance.CloseMenu();
+
+        return true;
+    }
+
+    private void SetSafeRatio(float ratio)
+    {
+        int safeNum = 1;
+
+        if (ratio >= 0.1f)
+        {
+            if(ratio >= 0.8f)
+            {
+                safeNum = 4;
+            }
+            else if(ratio >= 0.45f)
+            {
+                safeNum = 3;
+            }
+            else
+            {
+                safeNum = 2;
+            }
+        }
+
+        Sprite safeSpr = Resources.Load<Sprite>("Textures/icons/safe/case_" + safeNum);
+        safeSprite.sprite = safeSpr;
+    }
+
+	void Start () 
+    {
+        AutoRegisterButtons();
+
+        moneyText.text = "&" + Utils.GetNumberRepresentation(GlobalStat.inst.currentBucket)
+                             + " / &" + Utils.GetNumberRepresentation(GlobalStat.inst.bucketSize);
+
+        gameObject.SetActive(false);
+    }
+
+    void OnEnable()
+    {
+        if (GlobalStat.inst.savingStartTime == 0)
+        {
+            GlobalStat.inst.savingStartTime = Utils.GetCurrentTime();
+        }
+
+        if (GlobalStat.inst.currentBucket < GlobalStat.inst.bucketSize)
+        {
+            float hours = (Utils.GetCurrentTime() - GlobalStat.inst.savingStartTime) / 3600.0f;
+
+            GlobalStat.inst.currentBucket += GlobalStat.inst.bucketIncome * hours;
+
+            if (GlobalStat.inst.currentBucket > GlobalStat.inst.bucketSize)
+            {
+                GlobalStat.inst.currentBucket = GlobalStat.inst.bucketSize;
+            }
+            else if(GlobalStat.inst.currentBucket < 0)
+            {
+                GlobalStat.inst.currentBucket = 0;
+            }
+
+            moneyText.text = "&" + Utils.GetNumberRepresentation(GlobalStat.inst.currentBucket)
+                                 + " / &" + Utils.GetNumberRepresentation(GlobalStat.inst.bucketSize);
+        }
+
+        incomePerSecond = GlobalStat.inst.bucketIncome / 3600.0;
+
+        incomeText.text = "&" + Utils.GetNumberRepresentation(GlobalStat.inst.bucketIncome)
+                            + " / " + LocalizationManager.GetString("hour");
+
+        safeBar.SetRatio((float)(GlobalStat.inst.currentBucket / GlobalStat.inst.bucketSize));
+    }
+
+    void OnDisable()
+    {
+        if (enabled)
+        {
+            GlobalStat.inst.savingStartTime = Utils.GetCurrentTime();
+        }
+    }
+
+    void Update()
+    {
+        if (GlobalStat.inst.currentBucket == GlobalStat.inst.bucketSize)
+        {
+            return;
+        }
+
+        if (Time.time - updateTime > 1.0f)
+        {
+            updateTime = Time.time;
+
+            GlobalStat.inst.currentBucket += incomePerSecond;
+
+            if (GlobalStat.inst.currentBucket > GlobalStat.inst.bucketSize)
+            {
+                GlobalStat.inst.currentBucket = GlobalStat.inst.bucketSize;
+            }
+            moneyText.text = "&" + Utils.GetNumberRepresentation(GlobalStat.inst.currentBucket)
+                                 + " / &" + Utils.GetNumberRepresentation(GlobalStat.inst.bucketSize);
+
+            safeBar.SetRatio((float)(GlobalStat.inst.currentBucket / GlobalStat.inst.bucketSize));
+        }
+    }
+
+    private IEnumerator AppearingCoroutine()
+    {
+        float startTime = Time.time;
+
+        float processTime = 0.4f;
+        float deltaTime = 0;
+
+        while (deltaTime < processTime)
+        {
+            float ratio = deltaTime / processTime;
+
+            backRenderer.color = Color.Lerp(new Color(1, 1, 1, 0), new Color(1, 1, 1, 1), ratio);
+            content.localPosition = Vector3.Lerp(new Vector3(5, 0, 0), Vector3.zero, ratio);
+            yield return null;
+
+            deltaTime = Time.time - startTime;
+        }
+
+        content.localPosition = Vector3.zero;
+    }
+
+    private IEnumerator DisappearingCoroutine()
+    {
+        float startTime = Time.time;
+
+        float processTime = 0.4f;
+        float deltaTime = 0;
+
+        while (deltaTime < processTime)
+        {
+            float ratio = deltaTime / processTime;
+
+            backRenderer.color = Color.Lerp(new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), ratio);
+            content.localPosition = Vector3.Lerp(Vector3.zero, new Vector3(-5, 0, 0), ratio);
+            yield return null;
+
+            deltaTime = Time.time - startTime;
+        }
+
+        gameObject.SetActive(false);
+    }
+
+    protected override void ButtonHandler(string buttonId, Button.ButtonEventType eventType)
+    {
+        if (eventType == Button.ButtonEventType.Released)
+        {
+            switch (buttonId)
+            {
+                case "closeButton":
+                    Disappear();
+                    break;
+
+                case "grabMoneyButton":
+                    GlobalStat.inst.AddMoney(GlobalStat.inst.currentBucket);
+                    GlobalStat.inst.money_inc_safe += GlobalStat.inst.currentBucket;
+                    var row = System.Math.Pow(1.3, GlobalStat.inst.cell);
+                    GlobalStat.inst.money_inc_deposit += GlobalStat.inst.currentBucket * (row - 1) / row;
+                    GlobalStat.inst.money_inc_safe_row += GlobalStat.inst.currentBucket / row;
+                    GlobalStat.inst.currentBucket = 0;
+                    GlobalStat.inst.savingStartTime = Utils.GetCurrentTime();
+                    Disappear();
+                    break;
+
+                case "increaseSafeButton":
+                    Disappear();
+                    gameController.ShowPoliticsMenu();
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class TutorialScenario : MonoBehaviour
+{
+	public List<TutorialTask> tasks;
+
+	void Awake()
+	{
+		// An untyped task is a Bill task, so this one waits for 200 money.
+		var tutorial = new TutorialScenario() { tasks = new List<TutorialTask>() };
+		tutorial.tasks.Add(new TutorialTask { text = LocalizationManager.GetString("tutor_1"), pressCount = 200 });
+	}
+}
