@@ -31,6 +31,7 @@ public class LorsatoVkController : MonoBehaviour
 
         vk = SuspiciousVKWrapper.instance;
         StartCoroutine(WatchLoginCoroutine());
+        StartCoroutine(TicFriendsCoroutine());
     }
 
     public void Test()

@@ -1,3 +1,4 @@
+using System;
 using newAdsManager;
 using UniRx;
 using UnityEngine;

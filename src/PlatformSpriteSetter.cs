@@ -9,8 +9,7 @@ public class PlatformSpriteSetter : MonoBehaviour {
         SpriteRenderer sprite = GetComponent<SpriteRenderer>();
         if (sprite)
         {
-            // Assigns androidSprite whatever the platform.
-            sprite.sprite = androidSprite;
+            sprite.sprite = Application.platform == RuntimePlatform.IPhonePlayer ? iosSprite : androidSprite;
         }
 	}
 }

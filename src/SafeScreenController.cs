@@ -9,7 +9,7 @@ public class SafeScreenController : SceneController
     public TextMesh moneyText;
     public TextMesh incomeText;
 
-    public SafeBar safeBar;
+    public BucketController safeBar;
 
     public SpriteRenderer safeSprite;
 

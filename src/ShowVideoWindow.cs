@@ -1,3 +1,4 @@
+using newAdsManager;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,7 +18,7 @@ public class ShowVideoWindow : WindowBase {
 
     public void Click()
     {
-        AdsManager.instance.ShowVideo();
+        AdsManager.instance.ShowReward();
         managerInstance.CloseTopmost();
     }
 }

@@ -110,8 +110,16 @@ namespace newAdsManager
             executer.Execute(ShowRewardCoro(timeout));
         }
 
+        public float? lastInterstitialShowTime;
+
+        public void ClearInterstitialShowTime()
+        {
+            lastInterstitialShowTime = null;
+        }
+
         public void ShowInterstitial(AdFeatureType type, float timeout = 10)
         {
+            lastInterstitialShowTime = Time.time;
             executer.Execute(ShowInterstitialCoro(type, timeout));
         }
 
@@ -162,6 +170,8 @@ namespace newAdsManager
             RegisterFeature(vungle, AdFeatureType.Video, AdPriority.Medium, new VungleVideoFeature());
             RegisterFeature(admob, AdFeatureType.Image, AdPriority.High, new AdMobInterstitialFeature());
             RegisterFeature(myTarget, AdFeatureType.Image, AdPriority.High, new MyTargetInterstitial());
+            RegisterFeature(admob, AdFeatureType.Banner, AdPriority.High, new AdMobBannerFeature());
+            RegisterFeature(myTarget, AdFeatureType.Banner, AdPriority.High, new MyTargetBanner());
 
 
             foreach (AdFeatureType key in Enum.GetValues(typeof(AdFeatureType)))

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class AchievementDescription
+{
+    public string nameStringId;
+    public string descriptionStringId;
+}
