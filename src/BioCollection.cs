@@ -212,10 +212,10 @@ public class BioCollection<T> : Collection<T>, ILiving, ZergRush.IObservableColl
   protected override void RemoveItem(int index)
   {
     var item = this[index];
+    // Taken out before it sleeps: its fellAsleep link calls Remove again, which must find nothing.
+    base.RemoveItem(index);
     if(!ReferenceEquals(transplantTarget, item))
       item.ToSleep();
-
-    base.RemoveItem(index);
 
     if (collectionRemove != null)
       collectionRemove.Send(new CollectionRemoveEvent<T>(index, item));

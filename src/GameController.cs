@@ -43,6 +43,7 @@ public class GameController : SceneController
     IEnumerator Start()
     {
         AutoRegisterButtons();
+        city.SetCitySpeed(0.1f * multiplier);
 
         GlobalStat.inst.launches++;
         if (GlobalStat.inst.showRateApp && GlobalStat.inst.launches >= 3)
