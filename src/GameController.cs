@@ -98,16 +98,10 @@ public class GameController : SceneController
 
         city.SetCitySpeed(0.1f * multiplier);
 
-        // The audio comes from the title scene; a play scene loaded on its own has none.
-        AudioController audio = AudioController.instance;
-        if (audio == null)
-        {
-            return;
-        }
-        audio.SetBoostMusicVolume(multiplier > 1 ? 1 : 0);
+        AudioController.instance.SetBoostMusicVolume(multiplier > 1 ? 1 : 0);
         if (rose)
         {
-            audio.PlayMultiplierSound();
+            AudioController.instance.PlayMultiplierSound();
         }
     }
 
@@ -125,10 +119,7 @@ public class GameController : SceneController
                 currentCombo++;
                 lastCharTime = Time.time;
                 SetMultiplier(1 + currentCombo / 10);
-                if (AudioController.instance != null)
-                {
-                    AudioController.instance.PlayWooshSound();
-                }
+                AudioController.instance.PlayWooshSound();
                 break;
 
             case "safeButton":

@@ -17,10 +17,6 @@ public static class LorsatoOpenIABManager
     {
         foreach (string[] pack in PurchaseEntry.ReadMoneyPacks())
         {
-            if (pack.Length < 4)
-            {
-                continue;
-            }
             string sku = pack[0].Trim();
             prices[sku] = pack[2].Trim();
             packMoney[sku] = double.Parse(pack[3].Trim(), CultureInfo.InvariantCulture);
@@ -46,10 +42,7 @@ public static class LorsatoOpenIABManager
     static void OnPurchaseFailed(int code, string message)
     {
         Debug.Log("store: purchase failed: " + code + " " + message);
-        if (MessageScreen.instance != null)
-        {
-            MessageScreen.ShowErrorMessage();
-        }
+        MessageScreen.ShowErrorMessage();
     }
 
     public static void PurchaseVerifiedWithPlayfab(string json, string signature, string sku)
@@ -57,18 +50,9 @@ public static class LorsatoOpenIABManager
         // The receipt may have waited in the saves across a restart, so the purchase is rebuilt from it.
         OpenIAB.consumeProduct(new Purchase { ItemType = "inapp", Sku = sku, OriginalJson = json, Signature = signature, Receipt = json });
 
-        double money;
-        if (!packMoney.TryGetValue(sku, out money))
-        {
-            Debug.LogError("store: unknown pack " + sku);
-            return;
-        }
+        double money = packMoney[sku];
         GlobalStat.inst.AddMoney(money);
-
-        if (AudioController.instance != null)
-        {
-            AudioController.instance.PlayPurchaseSound();
-        }
+        AudioController.instance.PlayPurchaseSound();
         MessageScreen.ShowTextMessage(string.Format(LocalizationManager.GetString("purchase_reward_template"), money));
 
         if (GeneralMenu.generalMenuInstance != null)

@@ -68,11 +68,8 @@ public class SuspiciousVKWrapper
 
     public void PostAchievement(AchievementDescription a)
     {
-        string text = LocalizationManager.GetString(a.nameStringId) + " " + LocalizationManager.GetString(a.descriptionStringId);
-        if (LorsatoVkController.instance != null)
-        {
-            text += " " + LorsatoVkController.instance.link;
-        }
+        string text = LocalizationManager.GetString(a.nameStringId) + " " + LocalizationManager.GetString(a.descriptionStringId)
+            + " " + LorsatoVkController.instance.link;
         VKSdk.WallPost(text, (bool ok) =>
         {
             if (!ok)

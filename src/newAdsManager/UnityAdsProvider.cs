@@ -1,3 +1,4 @@
+using System;
 using newAdsManager;
 using UnityEngine.Advertisements;
 
@@ -7,6 +8,13 @@ public class UnityAdsProvider : AdsProviderBase
     {
         // Unity Ads caches its placements by itself once initialized with the platform's game id.
         Advertisement.Initialize(Params.Resolve("unityads_gameid_"+Platform.PlatformString()), false);
+    }
+
+    public static void Show(string placement, Action<AdFeatureStatus> done)
+    {
+        Advertisement.Show(placement, new ShowOptions { resultCallback = result =>
+            done(result == ShowResult.Finished ? AdFeatureStatus.Finished :
+                result == ShowResult.Skipped ? AdFeatureStatus.Skipped : AdFeatureStatus.Failed) });
     }
 
     #region Overrides of AdsProviderBase

@@ -32,13 +32,11 @@ public class UnityAdsVideoFeature : VideoInterstitial
     {
         this._status.value = AdFeatureStatus.Pending;
         available.value = false;
-        Advertisement.Show(placement, new ShowOptions { resultCallback = result =>
+        UnityAdsProvider.Show(placement, outcome =>
         {
-            AdFeatureStatus outcome = result == ShowResult.Finished ? AdFeatureStatus.Finished :
-                result == ShowResult.Skipped ? AdFeatureStatus.Skipped : AdFeatureStatus.Failed;
             this._status.value = outcome;
             AnalyticsEvent( AdFeatureType.Video, outcome );
-        }});
+        });
     }
 
     /// <summary>

@@ -65,8 +65,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public static class Physics2D
@@ -120,11 +118,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop, mute, playOnAwake = true;
 		public float volume = 1;
-		public bool isPlaying { get; private set; }
-
-		public void Play() => isPlaying = clip != null;
-		public void Stop() => isPlaying = false;
-
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 			if (clip != null) Debug.Log("sound: " + clip.name);
@@ -133,9 +126,7 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-		public void SetBool(string name, bool value) => bools[name] = value;
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+		// No animation runs here: the scripts only set the state.
+		public void SetBool(string name, bool value) { }
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
@@ -48,8 +47,6 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 right => new Vector3(1, 0, 0);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -59,7 +56,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -112,7 +108,6 @@ namespace UnityEngine
 
 		public static Color clear => new Color(0, 0, 0, 0);
 		public static Color white => new Color(1, 1, 1, 1);
-		public static Color black => new Color(0, 0, 0, 1);
 		public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
 		public static Color blue => new Color(0, 0, 1, 1);
 

@@ -115,17 +115,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value.ToString());
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
-		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
-
-		public static void Save() =>
+		static void Save() =>
 			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
 	}
 
@@ -206,7 +196,7 @@ namespace UnityEngine
 
 	public sealed class GUIStyleState
 	{
-		public Color textColor = Color.black;
+		public Color textColor;
 	}
 
 	public sealed class GUIStyle

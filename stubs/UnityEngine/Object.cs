@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null);
 		public static Object Instantiate(Object original) => Host.Clone(original, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Clone(original, parent);
 	}
 
 	public sealed class GameObject : Object

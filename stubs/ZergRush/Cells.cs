@@ -59,7 +59,7 @@ public class OrSubstance : ICell<bool>
         affects.Add(affect);
         var listening = affect.ListenUpdates(_ => Update());
         Update();
-        return new CellUtils.ActionDisposable(() =>
+        return UniRx.Disposable.Create(() =>
         {
             listening.Dispose();
             affects.Remove(affect);
@@ -97,18 +97,6 @@ public static class CellUtils
     public class EmptyDisposable : IDisposable
     {
         public void Dispose() { }
-    }
-
-    internal class ActionDisposable : IDisposable
-    {
-        Action action;
-        public ActionDisposable(Action action) { this.action = action; }
-        public void Dispose()
-        {
-            var a = action;
-            action = null;
-            if (a != null) a();
-        }
     }
 
     public static void AddTo(this IDisposable disposable, ConnectionCollector collector)
