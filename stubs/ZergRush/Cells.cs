@@ -18,9 +18,6 @@ public class Cell<T> : ICell<T>
     T value_;
     Stream<T> updates = new Stream<T>();
 
-    public Cell() { }
-    public Cell(T initial) { value_ = initial; }
-
     public T value
     {
         get { return value_; }
@@ -42,11 +39,7 @@ public class Cell<T> : ICell<T>
     }
 }
 
-public class BoolCell : Cell<bool>
-{
-    public BoolCell() { }
-    public BoolCell(bool initial) : base(initial) { }
-}
+public class BoolCell : Cell<bool> { }
 
 // True while any of the cells it is affected by is true.
 public class OrSubstance : ICell<bool>
