@@ -230,7 +230,6 @@ public static class Scenes
         windows.windows = new List<WindowBase> { achievement, money, video, invite };
 
         Add<AchievementController>("achievements");
-        Add<BucketController>("moneyTopBucket").moneyTop = Add<SpriteRenderer>("moneyTop").transform;
         Add<SpriteRenderer>("note", Add<MoneyPack>("moneyPack").transform);
         Add<DropsDestroyer>("dropsDestroyer", null, 0, -5);
         Mesh("hourText", null, "", 0, 4f).gameObject.AddComponent<Localizer>().stringId = "hour";

@@ -70,15 +70,24 @@ public class GameController : SceneController
         {
             hidder.StartMenuWatcher();
         }
+        StartCoroutine(WatchRateCoroutine());
+    }
+
+    // Asks once at start, then once a minute while the rating is due.
+    IEnumerator WatchRateCoroutine()
+    {
+        while (true)
+        {
+            if (GlobalStat.inst.needShowRateApp)
+            {
+                RateScreenController.ShowRateUsWindow();
+            }
+            yield return new WaitForSeconds(60);
+        }
     }
 
     void Update()
     {
-        if (GlobalStat.inst.needShowRateApp)
-        {
-            RateScreenController.ShowRateUsWindow();
-        }
-
         if (currentCombo > 0 && Time.time - lastCharTime > comboTimeout)
         {
             currentCombo = 0;

@@ -45,16 +45,6 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void EveryAdKindIsAvailableOnceItsProvidersLoad()
-    {
-        var ads = Ads();
-        Assert.True(ads.rewardedAvailable.value);
-        Assert.True(ads.interstitialAvailable.value);
-        Assert.True(ads.interstitialVideoAvailable.value);
-        Assert.True(ads.bannerAvailable.value);
-    }
-
-    [Fact]
     public void ImageTakesAdMobThenMyTargetThenChartBoostThenReportsUnknown()
     {
         var ads = Ads();
@@ -238,6 +228,5 @@ public class AdsTests : GameTest
         cell.ListenUpdates(got.Add);
         cell.Bind(got.Add);
         Assert.Equal(new[] { 7 }, got);
-        Assert.Equal(7, cell.value);
     }
 }

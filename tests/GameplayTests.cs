@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,7 @@ public class GameplayTests : GameTest
         Assert.Equal(30, GlobalStat.inst.money);
         Assert.Equal(20, game.currentCombo);
         Assert.Equal(3, game.multiplier);
+        Assert.Contains("sound: sound/button", log);
         Assert.Contains("sound: sound/woosh", log);
         Assert.Contains("sound: sound/multiplier", log);
         Host.Run(0.9f);
@@ -59,6 +61,9 @@ public class GameplayTests : GameTest
         stat.savingStartTime = Utils.GetCurrentTime() - 2 * 3600;
         Tap("safeButton");
         Assert.InRange(stat.currentBucket, 200, 200.1);
+        var moneyTop = GameController.instance.safeScreen.safeBar.moneyTop;
+        Assert.Equal(-0.255f + 0.2f * 0.58f, moneyTop.localPosition.y, 3);
+        Assert.Equal(0.84f, moneyTop.localScale.x, 3);
         double closed = stat.currentBucket;
         Host.Run(3f);
         Assert.InRange(stat.currentBucket - closed, 1.9 * 100 / 3600, 3.1 * 100 / 3600);
@@ -71,6 +76,8 @@ public class GameplayTests : GameTest
         Tap("safeButton");
         Host.Run(2f);
         Assert.Equal(stat.bucketSize, stat.currentBucket);
+        Assert.Equal(0.325f, moneyTop.localPosition.y, 4);
+        Assert.Equal(1f, moneyTop.localScale.x, 4);
     }
 
     [Fact]
@@ -83,6 +90,13 @@ public class GameplayTests : GameTest
         GlobalStat.inst = null;
         StartGame();
         Assert.Equal(3, GlobalStat.inst.launches);
+        Assert.NotNull(Find("rateButton"));
+        Tap("laterButton");
+        string log = Log(() => Host.Run(61f));
+        Assert.Equal(2, log.Split("TryShowRateUsWindow2").Length);
+        Assert.Null(Find("rateButton"));
+        GlobalStat.inst.lastShowRateUsWindow = System.DateTime.Now.AddSeconds(-301);
+        Host.Run(60f);
         Assert.NotNull(Find("rateButton"));
     }
 
@@ -185,8 +199,8 @@ public class GameplayTests : GameTest
             GlobalStat.Save();
         }
         string dir = Application.persistentDataPath + "/globalstat_";
-        Assert.False(File.Exists(dir + "1.dat"));
-        Assert.True(File.Exists(dir + "3.dat"));
+        var kept = Directory.GetFiles(Application.persistentDataPath, "globalstat_*.dat").Select(Path.GetFileName).OrderBy(f => f.Length).ThenBy(f => f);
+        Assert.Equal(Enumerable.Range(2, 9).Select(i => "globalstat_" + i + ".dat"), kept);
         GlobalStat.inst = null;
         Assert.Equal(10, GlobalStat.inst.money);
         File.WriteAllText(dir + "10.dat", "broken");

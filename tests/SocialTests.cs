@@ -132,15 +132,17 @@ public class SocialTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, true)]
-    [InlineData(0, false)]
-    public void TitleEntersAtOnceForReturningPlayer(int tutorPlayed, bool entered)
+    [InlineData(1, 2)]
+    [InlineData(0, 3)]
+    public void TitleEntersAtOnceForReturningPlayerAndAFrameLaterForNewPlayer(int tutorPlayed, int frames)
     {
         GlobalStat.inst.tutor_played = tutorPlayed;
         Host.LoadScene("titleScene");
+        for (int i = 1; i < frames; i++)
+            Host.Frame();
+        Assert.Null(Find("game"));
         Host.Frame();
-        Host.Frame();
-        Assert.Equal(entered, Find("game") != null);
+        Assert.NotNull(Find("game"));
     }
 
     [Theory]
