@@ -6,8 +6,6 @@ namespace MyTarget
 {
     public class MyTargetView
     {
-        // A test sets this to make loads fail.
-        public static bool failLoads;
         // The banner on screen, or null.
         public static MyTargetView shown;
         bool loaded;
@@ -18,8 +16,8 @@ namespace MyTarget
 
         public void Load()
         {
-            loaded = !failLoads;
-            (loaded ? AdLoadCompleted : AdLoadFailed)?.Invoke(this, EventArgs.Empty);
+            loaded = true;
+            AdLoadCompleted?.Invoke(this, EventArgs.Empty);
         }
 
         public void Start()

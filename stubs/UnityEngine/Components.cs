@@ -34,15 +34,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 
 	public class Collider2D : Component
 	{
 		public bool enabled = true;
-		public Vector2 offset;
 
 		public Bounds bounds
 		{
@@ -50,7 +46,7 @@ namespace UnityEngine
 			{
 				Vector3 p = transform.position, s = transform.lossyScale;
 				Vector2 size = this is BoxCollider2D box ? box.size : Vector2.zero;
-				return new Bounds(new Vector3(p.x + offset.x * s.x, p.y + offset.y * s.y, p.z),
+				return new Bounds(p,
 					new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0));
 			}
 		}
@@ -64,7 +60,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 	}
 
 	public static class Physics2D
@@ -85,7 +80,7 @@ namespace UnityEngine
 					bestZ = z;
 				}
 			}
-			return new RaycastHit2D { collider = best, point = best != null ? origin : Vector2.zero };
+			return new RaycastHit2D { collider = best };
 		}
 	}
 
@@ -94,7 +89,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public Material material;
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -109,13 +103,10 @@ namespace UnityEngine
 	public sealed class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public int fontSize;
 	}
 
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool loop, mute, playOnAwake = true;
 		public float volume = 1;
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)

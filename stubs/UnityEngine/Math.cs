@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public static Vector2 zero => new Vector2(0, 0);
 		public static Vector2 one => new Vector2(1, 1);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
@@ -21,19 +20,8 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => a * d;
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2;
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 	}
 
 	[Serializable]
@@ -47,7 +35,6 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
@@ -58,14 +45,7 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
-		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-		public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
-		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 
@@ -93,10 +73,7 @@ namespace UnityEngine
 				return new Quaternion(i == 0 ? s : 0, i == 1 ? s : 0, i == 2 ? s : 0, (float)Math.Cos(h));
 			}
 			return Axis(y, 1) * Axis(x, 0) * Axis(z, 2);
-		}
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-	}
+		}	}
 
 	[Serializable]
 	public struct Color
@@ -115,14 +92,7 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
-
-		public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f;
-		public static bool operator !=(Color x, Color y) => !(x == y);
-		public override bool Equals(object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1;
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-	}
+		}	}
 
 	[Serializable]
 	public struct Rect
@@ -140,14 +110,7 @@ namespace UnityEngine
 
 		public Vector3 extents => size * 0.5f;
 		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-	}
+		public Vector3 max => center + extents;	}
 
 	public struct Ray
 	{
@@ -165,17 +128,11 @@ namespace UnityEngine
 	{
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
-		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int value) => Math.Abs(value);
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
 	}
 
 	public static class Random
@@ -183,6 +140,5 @@ namespace UnityEngine
 		static readonly System.Random random = new System.Random();
 
 		public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 	}
 }

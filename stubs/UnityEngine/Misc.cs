@@ -60,9 +60,9 @@ namespace UnityEngine
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
-	public enum SystemLanguage { Belarusian = 3, English = 10, French = 14, German = 15, Russian = 30, Spanish = 34, Ukrainian = 38, Unknown = 42 }
+	public enum SystemLanguage { Belarusian = 3, English = 10, Russian = 30, Ukrainian = 38 }
 
 	public static class Application
 	{
@@ -155,10 +155,7 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
 	}
 
 	public sealed class TextAsset : Object
@@ -173,10 +170,8 @@ namespace UnityEngine
 
 	public sealed class WWW
 	{
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 
-		public string url { get; }
-		public bool isDone => true;
 		public Texture2D texture => new Texture2D(1, 1);
 	}
 
@@ -187,12 +182,9 @@ namespace UnityEngine
 		public static string operatingSystem = "Android OS (stand-in)";
 	}
 
-	public class AndroidJavaClass
-	{
-		public AndroidJavaClass(string className) { }
-	}
+	public class AndroidJavaClass { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter }
 
 	public sealed class GUIStyleState
 	{

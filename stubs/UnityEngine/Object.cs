@@ -50,7 +50,6 @@ namespace UnityEngine
 			Host.components.Where(c => !c.destroyed && c.go.activeInHierarchy).OfType<T>().ToArray();
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null);
-		public static Object Instantiate(Object original) => Host.Clone(original, null);
 	}
 
 	public sealed class GameObject : Object
@@ -60,7 +59,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -85,8 +83,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = Host.Attach(this, type);
 			Host.Refresh(c);
 			return c;
@@ -126,8 +123,6 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer => go.GetComponent<Renderer>();
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 	}
 
@@ -251,8 +246,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) => SetParent(p, true);
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentT)) return;
@@ -288,8 +281,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public Transform FindChild(string name)
@@ -319,10 +310,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

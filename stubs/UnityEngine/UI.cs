@@ -6,10 +6,7 @@ namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
 	{
-		public Color color = Color.white;
-		public float crossFadeAlpha { get; private set; } = 1;
-
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => crossFadeAlpha = alpha;
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
 	}
 
 	public class Text : Graphic
@@ -28,14 +25,12 @@ namespace UnityEngine.SocialPlatforms
 	public struct Range
 	{
 		public int from, count;
-
-		public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
 	}
 }
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, InvalidData }
+	public enum AnalyticsResult { Ok }
 
 	public static class Analytics
 	{

@@ -11,8 +11,6 @@ public class AdFinishedEventArgs : EventArgs
 
 public static class Vungle
 {
-    // A test sets this to make loads fail.
-    public static bool failLoads;
     static HashSet<string> loaded = new HashSet<string>();
 
     public static event Action<string, bool> adPlayableEvent;
@@ -23,9 +21,8 @@ public static class Vungle
 
     public static void loadAd(string placementId)
     {
-        if (failLoads) loaded.Remove(placementId);
-        else loaded.Add(placementId);
-        adPlayableEvent?.Invoke(placementId, !failLoads);
+        loaded.Add(placementId);
+        adPlayableEvent?.Invoke(placementId, true);
     }
 
     public static bool isAdvertAvailable(string placementId) { return loaded.Contains(placementId); }

@@ -120,7 +120,6 @@ public static class CellReactiveApi
         public IStream<T> source;
         public Func<T, bool> predicate;
         public IDisposable Listen(Action<T> action, Priority p = Priority.Normal) { return source.Listen(v => { if (predicate(v)) action(v); }, p); }
-        public IDisposable Listen(Action action, Priority p = Priority.Normal) { return Listen(_ => action(), p); }
     }
 
     public static ICell<R> Select<T, R>(ICell<T> cell, Func<T, R> map)

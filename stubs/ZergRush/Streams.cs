@@ -4,13 +4,12 @@ using System.Collections.Generic;
 
 namespace ZergRush
 {
-    public enum Priority { High, Normal, Low }
+    public enum Priority { Normal }
 }
 
 public interface IStream<T>
 {
     IDisposable Listen(Action<T> action, ZergRush.Priority p = ZergRush.Priority.Normal);
-    IDisposable Listen(Action action, ZergRush.Priority p = ZergRush.Priority.Normal);
 }
 
 public interface IOnceStream<T> : IStream<T> { }
@@ -25,7 +24,6 @@ public class Stream<T> : IStream<T>
     class Listener : IDisposable
     {
         public Action<T> action;
-        public ZergRush.Priority priority;
         public Stream<T> owner;
         public void Dispose()
         {
@@ -36,11 +34,11 @@ public class Stream<T> : IStream<T>
 
     List<Listener> listeners = new List<Listener>();
 
-    // Listeners run by priority, and in the order added within one priority.
+    // Listeners run in the order added.
     public IDisposable Listen(Action<T> action, ZergRush.Priority p = ZergRush.Priority.Normal)
     {
-        var l = new Listener { action = action, priority = p, owner = this };
-        listeners.Insert(listeners.FindLastIndex(o => o.priority <= p) + 1, l);
+        var l = new Listener { action = action, owner = this };
+        listeners.Add(l);
         return l;
     }
 

@@ -2,9 +2,5 @@
 namespace PlayFab.UUnit
 {
     // Every public instance method without parameters whose name starts with "Test" is a test; each runs on a new instance.
-    public abstract class UUnitTestCase
-    {
-        public virtual void SetUp() { }
-        public virtual void TearDown() { }
-    }
+    public abstract class UUnitTestCase { }
 }

@@ -54,10 +54,7 @@ namespace PlayFab.UUnit
             string name = test.ReflectedType.Name + "." + test.Name;
             try
             {
-                var testCase = (UUnitTestCase)Activator.CreateInstance(test.ReflectedType);
-                testCase.SetUp();
-                try { test.Invoke(testCase, null); }
-                finally { testCase.TearDown(); }
+                test.Invoke(Activator.CreateInstance(test.ReflectedType), null);
                 results.passed++;
             }
             catch (Exception e)
