@@ -199,8 +199,8 @@ public class GameplayTests : GameTest
             GlobalStat.Save();
         }
         string dir = Application.persistentDataPath + "/globalstat_";
-        var kept = Directory.GetFiles(Application.persistentDataPath, "globalstat_*.dat").Select(Path.GetFileName).OrderBy(f => f.Length).ThenBy(f => f);
-        Assert.Equal(Enumerable.Range(2, 9).Select(i => "globalstat_" + i + ".dat"), kept);
+        var kept = Directory.GetFiles(Application.persistentDataPath, "globalstat_*.dat").OrderBy(f => f);
+        Assert.Equal(Enumerable.Range(2, 9).Select(i => dir + i + ".dat").OrderBy(f => f), kept);
         GlobalStat.inst = null;
         Assert.Equal(10, GlobalStat.inst.money);
         File.WriteAllText(dir + "10.dat", "broken");

@@ -211,6 +211,7 @@ public class PresentationTests : GameTest
     [InlineData(7.6, "8")]
     [InlineData(999, "999")]
     [InlineData(12345, "12.3K")]
+    [InlineData(1005000, "1M")]
     [InlineData(1e18, "1BB")]
     public void NumbersAreShortenedWithSuffixes(double number, string text)
     {

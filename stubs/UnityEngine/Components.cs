@@ -46,8 +46,7 @@ namespace UnityEngine
 			{
 				Vector3 p = transform.position, s = transform.lossyScale;
 				Vector2 size = this is BoxCollider2D box ? box.size : Vector2.zero;
-				return new Bounds(p,
-					new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0));
+				return new Bounds(p, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0));
 			}
 		}
 	}

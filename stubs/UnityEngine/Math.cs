@@ -73,7 +73,8 @@ namespace UnityEngine
 				return new Quaternion(i == 0 ? s : 0, i == 1 ? s : 0, i == 2 ? s : 0, (float)Math.Cos(h));
 			}
 			return Axis(y, 1) * Axis(x, 0) * Axis(z, 2);
-		}	}
+		}
+	}
 
 	[Serializable]
 	public struct Color
@@ -92,7 +93,8 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}	}
+		}
+	}
 
 	[Serializable]
 	public struct Rect
@@ -110,7 +112,8 @@ namespace UnityEngine
 
 		public Vector3 extents => size * 0.5f;
 		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;	}
+		public Vector3 max => center + extents;
+	}
 
 	public struct Ray
 	{
