@@ -26,7 +26,7 @@ public class AdMobInterstitialFeature : Interstitial
 
     public override void Show()
     {
-        // Pending keeps the status stream from resolving until a later non-Pending value arrives.
+        // Pending keeps the status stream from resolving until the ad opens or closes.
         this._status.value = AdFeatureStatus.Pending;
         _interstitial.Show();
         // Download swaps in a new InterstitialAd right after Show, so the closed handler below
@@ -45,6 +45,7 @@ public class AdMobInterstitialFeature : Interstitial
         {
             // Every failure schedules another Download five seconds later, each creating a fresh
             // InterstitialAd.
+            ((InterstitialAd)sender).Destroy();
             Observable.Timer(System.TimeSpan.FromSeconds(5)).Subscribe(l => Download());
             Debug.Log("admob int failed to load"+args.Message);
             AnalyticsEvent( AdFeatureType.Image, AdFeatureStatus.Failed );
@@ -59,11 +60,14 @@ public class AdMobInterstitialFeature : Interstitial
         };
         _interstitial.OnAdOpening += (sender, args) =>
         {
+            this._status.value = AdFeatureStatus.Started;
             AnalyticsEvent( AdFeatureType.Image, AdFeatureStatus.Started );
         };
         _interstitial.OnAdClosed += (sender, args) =>
         {
             Debug.Log("admob int closed");
+            this._status.value = AdFeatureStatus.Closed;
+            ((InterstitialAd)sender).Destroy();
             // Closing also triggers Download, so one show can lead to two reloads together with
             // the call in Show.
             Download();

@@ -44,7 +44,7 @@ public class AudioController : MonoBehaviour {
 	void Awake()
 	{
 		// if this is the first instance - make it a singleton and don't destroy it
-		if(_instance == null)
+		if(_instance == null || _instance == this)
 		{
 			_instance = this;
 			

@@ -139,9 +139,10 @@ public class BioCollection<T> : Collection<T>, ILiving, ZergRush.IObservableColl
     base.InsertItem(index, item);
 
     // An organ being transplanted arrives already set up and running, so it skips the lifecycle
-    // calls and the events below.
+    // calls and the events below, and only gets the link that removes it when it falls asleep.
     if (ReferenceEquals(transplantTarget, item))
     {
+      if (alive) Collect(item.fellAsleep.Listen(() => Remove(item)));
       return;
     }
     
@@ -230,6 +231,15 @@ public class BioCollection<T> : Collection<T>, ILiving, ZergRush.IObservableColl
   {
     var oldItem = this[index];
     base.SetItem(index, item);
+    // The replaced item sleeps as a removed one does; the new one is brought along as an added one.
+    oldItem.ToSleep();
+    if (carrier != null) item.Setup(carrier, root);
+    if (wokeUp) item.WakeUp();
+    if (alive)
+    {
+      item.Spread();
+      Collect(item.fellAsleep.Listen(() => Remove(item)));
+    }
 
     if (collectionReplace != null)
       collectionReplace.Send(new CollectionReplaceEvent<T>(index, oldItem, item));

@@ -39,6 +39,7 @@ public class Button : MonoBehaviour
 	
 	private bool disabled = false;
 	private bool pressed = false;
+	private InputManager inputManager;
 
 	/// <summary>
 	/// If not assigned, the object tagged "GUICamera" is used, otherwise Camera.main.
@@ -108,7 +109,17 @@ public class Button : MonoBehaviour
 		}
 
 		//Event registration through code adds the event to the end of the list, which is what we want
-		InputManager.instance.inputEvent.Add(inputHandler);
+		inputManager = InputManager.instance;
+		inputManager.inputEvent.Add(inputHandler);
+	}
+
+	void OnDestroy()
+	{
+		// The manager may have gone first, with its list, when the scene unloads.
+		if (inputManager)
+		{
+			inputManager.inputEvent.Remove(inputHandler);
+		}
 	}
 
     void Update()

@@ -19,6 +19,7 @@ public class FriendView : TableViewCell
     public Action press;
 
     Coroutine loading;
+    Sprite loaded;
 
     public void Invite()
     {
@@ -33,8 +34,15 @@ public class FriendView : TableViewCell
         WWW www = new WWW(url);
         yield return www;
         Texture2D texture = www.texture;
-        // A new sprite is created for each load and the old one is not released.
-        icon.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        www.Dispose();
+        // The previous photo's sprite and texture are released when the next one lands.
+        if (loaded != null)
+        {
+            Destroy(loaded.texture);
+            Destroy(loaded);
+        }
+        loaded = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        icon.sprite = loaded;
         loading = null;
     }
 

@@ -23,6 +23,11 @@ public class MyTargetInterstitial : Interstitial
             .Listen(val => {
                 available.value = true;
             });
+
+        provider.catcher.stream.Filter(val=>val.Item1 == AdFeatureType.Image && (val.Item2 == AdFeatureStatus.Started || val.Item2 == AdFeatureStatus.Closed))
+            .Listen(val => {
+                this._status.value = val.Item2;
+            });
         
         CatchAnalitycs(AdFeatureType.Image, AdFeatureStatus.Clicked);
         CatchAnalitycs(AdFeatureType.Image, AdFeatureStatus.Failed);
@@ -71,6 +76,7 @@ public class MyTargetInterstitial : Interstitial
 
     public override void Show()
     {
+        this._status.value = AdFeatureStatus.Pending;
         provider.catcher.ShowInterstitial();
         // Cleared on show, then a new cache is requested straight away for the next show.
         available.value = false;

@@ -8,7 +8,7 @@ public class TutorialScenario : MonoBehaviour
 	void Awake()
 	{
 		// An untyped task is a Bill task, so this one waits for 200 money.
-		var tutorial = new TutorialScenario() { tasks = new List<TutorialTask>() };
-		tutorial.tasks.Add(new TutorialTask { text = LocalizationManager.GetString("tutor_1"), pressCount = 200 });
+		tasks = new List<TutorialTask>();
+		tasks.Add(new TutorialTask { text = LocalizationManager.GetString("tutor_1"), pressCount = 200 });
 	}
 }

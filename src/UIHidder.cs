@@ -95,23 +95,23 @@ public class UIHidder : MonoBehaviour {
         {
             // In this watcher the clicker menu moves elements to startPos and any other menu moves
             // them to hidePos.
-            if (gc.activeMenu == GameController.ActiveMenu.ClickerMenu && !hidden)
+            if (gc.activeMenu == GameController.ActiveMenu.ClickerMenu && hidden)
             {
                 if (moveCoroutine != null)
                 {
                     StopCoroutine(moveCoroutine);
                 }
                 moveCoroutine = StartCoroutine(Move(0));
-                hidden = true;
+                hidden = false;
             }
-            if (gc.activeMenu != GameController.ActiveMenu.ClickerMenu && hidden)
+            if (gc.activeMenu != GameController.ActiveMenu.ClickerMenu && !hidden)
             {
                 if (moveCoroutine != null)
                 {
                     StopCoroutine(moveCoroutine);
                 }
                 moveCoroutine = StartCoroutine(Move(1));
-                hidden = false;
+                hidden = true;
             }
             yield return new WaitForSeconds(0.5f);
         }
@@ -120,9 +120,8 @@ public class UIHidder : MonoBehaviour {
 
     private IEnumerator Move(float targetVal)
     {
-        // Progress advances step per second. A full move of 1 gives step 2, so it lasts animSecs
-        // (0.5 s).
-        float step = Mathf.Abs(targetVal - currVal) / animSecs;
+        // Progress advances step per second, so every move, however short, lasts animSecs (0.5 s).
+        float step = 1f / animSecs;
         float startVal = currVal;
         float curr = 0f;
         while (curr < 1f)

@@ -12,6 +12,7 @@ public class WindowBase : MonoBehaviour
 
     Animator animator;
     System.Action closeCallback;
+    Coroutine disabling;
 
     public bool isShown;
 
@@ -26,7 +27,7 @@ public class WindowBase : MonoBehaviour
         // Uses the animator cached in Show, so Show must have run at least once before Close.
         animator.SetBool("shown", false);
         // Deactivated after 0.5 s, leaving time for the close animation.
-        StartCoroutine(waitAndDisable(0.5f));
+        disabling = StartCoroutine(waitAndDisable(0.5f));
         isShown = false;
 
         //возвращаем сортлейер, если и так в нижних находилось
@@ -54,6 +55,11 @@ public class WindowBase : MonoBehaviour
 
     public virtual void Show()
     {
+        // A window shown again before the close delay ends stays active.
+        if (disabling != null)
+        {
+            StopCoroutine(disabling);
+        }
         animator = GetComponent<Animator>();
         animator.SetBool("shown", true);
         isShown = true;

@@ -50,6 +50,9 @@ public class AdsTests : GameTest
         var ads = Ads();
         var events = new List<Tuple<string, AdFeatureType, AdFeatureStatus>>();
         var link = AdsManager.AnalyticsStream.Listen(events.Add);
+        var statuses = new List<AdFeatureStatus>();
+        ads.adFeatures[AdFeatureType.Image].OfType<AdMobInterstitialFeature>().Single().status.Listen(statuses.Add);
+        ads.adFeatures[AdFeatureType.Image].OfType<MyTargetInterstitial>().Single().status.Listen(statuses.Add);
         GoogleMobileAds.Api.InterstitialAd.failLoads = true;
         MyTarget.InterstitialAd.failLoads = true;
         ChartboostSDK.Chartboost.failLoads = true;
@@ -61,6 +64,7 @@ public class AdsTests : GameTest
                     ads.ShowInterstitial(AdFeatureType.Image);
             });
             Assert.Equal(new[] { "ad shown: admob interstitial", "ad shown: mytarget interstitial", "ad shown: chartboost interstitial" }, shown);
+            Assert.Equal(new[] { AdFeatureStatus.Started, AdFeatureStatus.Started }, statuses);
             Host.Run(2f);
             Assert.False(ads.interstitialAvailable.value);
             events.Clear();
@@ -190,11 +194,15 @@ public class AdsTests : GameTest
         var late = new Organ();
         body.Add(late);
         Assert.Equal("swp", late.steps);
-        early.ToSleep();
-        Assert.Equal(new[] { late }, body);
-        body.ToSleep();
+        var replacement = new Organ();
+        body[1] = replacement;
         Assert.Equal("swpz", late.steps);
-        Assert.Equal(new[] { late }, body);
+        Assert.Equal("swp", replacement.steps);
+        early.ToSleep();
+        Assert.Equal(new[] { replacement }, body);
+        body.ToSleep();
+        Assert.Equal("swpz", replacement.steps);
+        Assert.Equal(new[] { replacement }, body);
         var afterSleep = new Organ();
         body.Add(afterSleep);
         Assert.Equal("s", afterSleep.steps);
@@ -218,6 +226,8 @@ public class AdsTests : GameTest
         intruder.ToSleep();
         Assert.Equal(new[] { organ }, to);
         Assert.Equal("swpz", orphan.steps);
+        organ.ToSleep();
+        Assert.Empty(to);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -140,6 +141,7 @@ public class GameplayTests : GameTest
         Assert.Contains("analytics: tutorial step=12 ", log);
         Assert.Equal(1, GlobalStat.inst.tutor_played);
         Assert.False(tutor.playing);
+        Assert.Single(new GameObject("scenario").AddComponent<TutorialScenario>().tasks);
     }
 
     [Fact]
@@ -147,6 +149,13 @@ public class GameplayTests : GameTest
     {
         StartGame();
         var top = Find("topButtons").transform;
+        var hidder = Find("multiplierHidder").GetComponent<UIHidder>();
+        hidder.Hide();
+        Host.Run(0.1f);
+        hidder.Show();
+        Host.Run(0.6f);
+        Assert.Equal(0f, top.localPosition.y);
+        hidder.Show();
         for (int i = 0; i < 10; i++)
             Tap("Char");
         Host.Run(0.6f);
@@ -170,6 +179,13 @@ public class GameplayTests : GameTest
         Host.Run(1.1f);
         Assert.Equal(GameController.ActiveMenu.PoliticsMenu, GameController.instance.activeMenu);
         Assert.Equal(8f, character.localPosition.y);
+        var late = Find("menuHidder").AddComponent<UIHidder>();
+        var node = new GameObject("node").transform;
+        late.elemsToHide = new List<UIElemHideInfo> { new UIElemHideInfo { node = node, hidePos = new Vector3(0, 1, 0) } };
+        Host.Frame();
+        late.StartMenuWatcher();
+        Host.Run(0.6f);
+        Assert.Equal(1f, node.localPosition.y);
         Tap("safeButton");
         Host.Run(0.5f);
         Tap("closeButton");

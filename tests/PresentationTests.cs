@@ -90,6 +90,15 @@ public class PresentationTests : GameTest
         su.transform.position = new Vector3(-1.8f, 2, 0);
         Tap("su_button");
         Assert.Equal(2, events.Count);
+        var destroyed = Find("Char");
+        destroyed.GetComponent<Button>().buttonEvent += (id, type) => events.Add(id + " " + type);
+        Object.Destroy(destroyed);
+        Host.Frame();
+        Host.TouchDown(Vector2.zero);
+        Host.Frame();
+        Host.TouchUp(Vector2.zero);
+        Host.Frame();
+        Assert.Equal(2, events.Count);
     }
 
     [Fact]
@@ -129,7 +138,14 @@ public class PresentationTests : GameTest
     [Fact]
     public void SoundOffMutesMusicAndEffects()
     {
-        StartGame();
+        GlobalStat.inst.tutor_played = 1;
+        Host.Build(() =>
+        {
+            Host.LoadScene("titleScene");
+            // Read before the controller's own Awake, as another script's Awake may.
+            Assert.NotNull(AudioController.instance);
+        });
+        Host.Run(0.5f);
         GlobalStat.inst.soundEnabled = false;
         Assert.DoesNotContain("sound:", Log(() => Tap("Char")));
         Assert.Equal("", Log(() => AudioController.instance.PlayWooshSound()));
@@ -254,5 +270,8 @@ public class PresentationTests : GameTest
         Assert.False(money.isShown);
         Assert.True(video.isShown);
         Assert.Equal(video.transform.GetSiblingIndex() - 1, darken.GetSiblingIndex());
+        manager.ShowWindow(money, null);
+        Host.Run(0.6f);
+        Assert.True(money.gameObject.activeSelf);
     }
 }

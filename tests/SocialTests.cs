@@ -90,14 +90,18 @@ public class SocialTests : GameTest
         VKSdk.friends.Add(new VKSdk.Friend("1", "Ann", "a.jpg"));
         VKSdk.friends.Add(new VKSdk.Friend("2", "Bob", "b.jpg"));
         Vk.InviteFriends();
-        Host.Frame();
+        Host.Run(0.2f);
         var window = WindowManager.instance.GetWindow<InviteFriendsWindow>();
         var first = window.table.GetComponentsInChildren<FriendView>();
+        var photos = first.Select(c => c.icon.sprite).ToArray();
         window.Init(new List<FriendInfo> { new FriendInfo { id = "3", name = "Cid" } });
         var cell = Assert.Single(window.table.GetComponentsInChildren<FriendView>());
         Assert.Contains(cell, first);
         Assert.Equal("Cid", cell.nameText.text);
         Assert.Equal(2, window.table.GetComponentsInChildren<FriendView>(true).Length);
+        Host.Run(0.2f);
+        Assert.True(cell.icon.sprite);
+        Assert.False(photos[Array.IndexOf(first, cell)]);
     }
 
     [Fact]

@@ -248,6 +248,7 @@ namespace UnityEngine
 					c.live = false;
 					Call(c, "OnDisable");
 				}
+				if (c.awake) Call(c, "OnDestroy");
 				Drop(c.go.components, c);
 				Drop(components, c);
 				invokes.RemoveAll(i => ReferenceEquals(i.Item1, c));

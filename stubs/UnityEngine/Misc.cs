@@ -155,7 +155,8 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
+		public Texture2D texture { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
 	}
 
 	public sealed class TextAsset : Object
@@ -168,11 +169,13 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object { }
 
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		public WWW(string url) { }
 
 		public Texture2D texture => new Texture2D(1, 1);
+
+		public void Dispose() { }
 	}
 
 	public static class SystemInfo
