@@ -32,9 +32,9 @@ public class BioCollection<T> : Collection<T>, ILiving, ZergRush.IObservableColl
       Add(item);
   }
   
-  public IProcess Start(IEnumerator bearutine)
+  public IProcess Start(IEnumerator coroutine)
   {
-    throw new Exception("Bio collection can't start bearutine");
+    throw new Exception("Bio collection can't start coroutine");
   }
 
   public   IOnceEmptyStream fellAsleep =>  fellAsleep_ ?? ( fellAsleep_ = new OnceEmptyStream() );
