@@ -361,8 +361,7 @@ public class TutorialPlayer : MonoBehaviour
 		{
 			animatedArrow.rotation = Quaternion.Euler(0f, 0f, 0f);
 		}
-		Vector2 newPos = new Vector2();
-		newPos = new Vector2(view.GetComponent<Collider2D>().bounds.center.x, view.GetComponent<Collider2D>().bounds.max.y + arrowOffset);
+		Vector2 newPos = new Vector2(view.GetComponent<Collider2D>().bounds.center.x, view.GetComponent<Collider2D>().bounds.max.y + arrowOffset);
 		animatedArrow.position = newPos;
 	}
 

@@ -36,7 +36,7 @@ namespace Prinovio
 			TView view = tableView.GetReusableCell(cellPrefab.GetComponent<TView>().reuseIdentifier) as TView;
 			if (view == null)
 			{
-				view = ((GameObject)UnityEngine.Object.Instantiate(cellPrefab)).GetComponent<TView>();
+				view = UnityEngine.Object.Instantiate(cellPrefab).GetComponent<TView>();
 			}
 			if (fillFactory != null)
 			{
