@@ -9,6 +9,6 @@ public class ScaleAdjuster : MonoBehaviour {
         int scaleFactor = 480 * Screen.height / Screen.width;                    
         Vector3 selfScale = transform.localScale;
 
-        transform.localScale = new Vector3(selfScale.x, selfScale.y * scaleFactor / 800f, selfScale.z);
+        transform.localScale = new Vector3(selfScale.x, selfScale.y * scaleFactor / artHeight, selfScale.z);
 	}
 }
