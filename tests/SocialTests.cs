@@ -64,15 +64,20 @@ public class SocialTests : GameTest
         Assert.False(GlobalStat.inst.vkJoinRewardApplied);
     }
 
-    [Fact]
-    public void InviteFromFriendWindowPaysAndUsesAnInvite()
+    InviteFriendsWindow OpenInviteWindow()
     {
         StartGame();
         VKSdk.friends.Add(new VKSdk.Friend("1", "Ann", "a.jpg"));
         VKSdk.friends.Add(new VKSdk.Friend("2", "Bob", "b.jpg"));
         Vk.InviteFriends();
         Host.Run(0.6f);
-        var window = WindowManager.instance.GetWindow<InviteFriendsWindow>();
+        return WindowManager.instance.GetWindow<InviteFriendsWindow>();
+    }
+
+    [Fact]
+    public void InviteFromFriendWindowPaysAndUsesAnInvite()
+    {
+        var window = OpenInviteWindow();
         var cells = window.table.GetComponentsInChildren<FriendView>();
         Assert.Equal(new[] { "Ann", "Bob" }, cells.Select(c => c.nameText.text));
         double money = GlobalStat.inst.money;
@@ -86,12 +91,7 @@ public class SocialTests : GameTest
     [Fact]
     public void TableReusesCellsForNewData()
     {
-        StartGame();
-        VKSdk.friends.Add(new VKSdk.Friend("1", "Ann", "a.jpg"));
-        VKSdk.friends.Add(new VKSdk.Friend("2", "Bob", "b.jpg"));
-        Vk.InviteFriends();
-        Host.Run(0.2f);
-        var window = WindowManager.instance.GetWindow<InviteFriendsWindow>();
+        var window = OpenInviteWindow();
         var first = window.table.GetComponentsInChildren<FriendView>();
         var photos = first.Select(c => c.icon.sprite).ToArray();
         window.Init(new List<FriendInfo> { new FriendInfo { id = "3", name = "Cid" } });
